@@ -17,7 +17,7 @@ namespace pac8017HWNet
         /// Platform Invoke declarations. The DLL is loaded on the first call, so a missing library
         /// only fails when a method is first used.
         /// </summary>
-        private class LANNOTRA
+        private class NativeMethods
         {
             private const string lib = "pac_i8017HW.dll";
 
@@ -62,12 +62,12 @@ namespace pac8017HWNet
 
         public static short LibVersion()
         {
-            return LANNOTRA.pac_i8017HW_GetLibVersion();
+            return NativeMethods.pac_i8017HW_GetLibVersion();
         }
 
         public static short FirmwareVersion(int slot, ref short firmware)
         {
-            return LANNOTRA.pac_i8017HW_GetFirmwareVersion(slot, ref firmware);
+            return NativeMethods.pac_i8017HW_GetFirmwareVersion(slot, ref firmware);
         }
 
         public static string LibDate()
@@ -76,51 +76,51 @@ namespace pac8017HWNet
             // The native call writes into this 32-byte buffer. A blittable byte array is pinned
             // during the call, so the bytes come back without copying.
             libDate = new byte[32];
-            LANNOTRA.pac_i8017HW_GetLibDate(libDate);
+            NativeMethods.pac_i8017HW_GetLibDate(libDate);
             return AscArr2Str(libDate);
         }
 
 
         public static short Init(int slot)
         {
-            return LANNOTRA.pac_i8017HW_Init(slot);
+            return NativeMethods.pac_i8017HW_Init(slot);
         }
 
         public static short ReadAI(int slot, int ch, int gain, ref float fValue)
         {
-            return LANNOTRA.pac_i8017HW_ReadAI(slot, ch, gain, ref fValue);
+            return NativeMethods.pac_i8017HW_ReadAI(slot, ch, gain, ref fValue);
         }
 
         public static short ReadAIHex(int slot, int ch, int gain, ref short hex16Bit)
         {
-            return LANNOTRA.pac_i8017HW_ReadAIHex(slot, ch, gain, ref hex16Bit);
+            return NativeMethods.pac_i8017HW_ReadAIHex(slot, ch, gain, ref hex16Bit);
         }
 
         public static short ReadAI_AVG(int slot, int ch, int gain, ushort averageCnt, ref float fValue)
         {
-            return LANNOTRA.pac_i8017HW_ReadAI_AVG(slot, ch, gain, averageCnt, ref fValue);
+            return NativeMethods.pac_i8017HW_ReadAI_AVG(slot, ch, gain, averageCnt, ref fValue);
         }
 
         public static short ReadAIHex_AVG(int slot, int ch, int gain, ushort averageCnt, ref short hex16Bit)
         {
-            return LANNOTRA.pac_i8017HW_ReadAIHex_AVG(slot, ch, gain, averageCnt, ref hex16Bit);
+            return NativeMethods.pac_i8017HW_ReadAIHex_AVG(slot, ch, gain, averageCnt, ref hex16Bit);
         }
 
         public static short SingleEndJumper(int slot, ref short selJumper)
         {
-            return LANNOTRA.pac_i8017HW_GetSingleEndJumper(slot, ref selJumper);
+            return NativeMethods.pac_i8017HW_GetSingleEndJumper(slot, ref selJumper);
         }
 
         public static short Select_SingleEnd_Differential(int slot, short selection)
         {
             // Passes selection straight to the driver. Its meaning comes from the driver, not this
             // wrapper.
-            return LANNOTRA.pac_i8017HW_Select_SingleEnd(slot, selection);
+            return NativeMethods.pac_i8017HW_Select_SingleEnd(slot, selection);
         }
 
         public static short GainOffset_Info(int slot, int gain, ref ushort gainValue, ref short offsetValue)
         {
-            return LANNOTRA.pac_i8017HW_ReadGainOffset_Info(slot, gain,
+            return NativeMethods.pac_i8017HW_ReadGainOffset_Info(slot, gain,
                 ref gainValue, ref offsetValue);
         }
 
@@ -131,18 +131,18 @@ namespace pac8017HWNet
         {
             // The channel is narrowed to short. Values outside -32768..32767 wrap, so 65536
             // reaches the driver as channel 0.
-            return LANNOTRA.pac_i8017HW_Read_mA_GainOffset(
+            return NativeMethods.pac_i8017HW_Read_mA_GainOffset(
                 slot, (short)ch, ref gainValue, ref offsetValue);
         }
    
         public static short SetLED(int slot, uint led)
         {
-            return LANNOTRA.pac_i8017HW_SetLED(slot, led);
+            return NativeMethods.pac_i8017HW_SetLED(slot, led);
         }
    
         public static short D_Sub_Status(int slot, ref short status)
         {
-            return LANNOTRA.pac_i8017HW_Get_D_Sub_Status(slot, ref status);
+            return NativeMethods.pac_i8017HW_Get_D_Sub_Status(slot, ref status);
         }
 
         //byte array to string using Encoding.Convert
