@@ -72,10 +72,9 @@ namespace pac8017HWNet
 
         public static string LibDate()
         {
-            byte[] libDate;
             // The native call writes into this 32-byte buffer. A blittable byte array is pinned
             // during the call, so the bytes come back without copying.
-            libDate = new byte[32];
+            byte[] libDate = new byte[32];
             NativeMethods.pac_i8017HW_GetLibDate(libDate);
             return AscArr2Str(libDate);
         }
@@ -159,8 +158,7 @@ namespace pac8017HWNet
         {
             // Reads the bytes as UTF-16 little-endian, two bytes per character. For example, four
             // bytes give two characters.
-            Encoding encoding = new UnicodeEncoding();
-            return encoding.GetString(buffer, 0, buffer.Length);
+            return new UnicodeEncoding().GetString(buffer, 0, buffer.Length);
         }
 
     }
